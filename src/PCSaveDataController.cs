@@ -10,8 +10,8 @@ namespace Common.SaveDataManagement
     /// </summary>
     internal class PCSaveDataController : SaveDataControllerBase
     {
-        //ディレクトリ。Persistent
-        private static string DirectoryPath => Application.persistentDataPath + "/";
+        //ディレクトリ。Persistent直下のSaveData
+        private static string DirectoryPath => Application.persistentDataPath + "/SaveData/";
 
         /// <summary>
         /// Settings may be null; the base constructor then substitutes an empty SaveDataSettings.

@@ -90,4 +90,22 @@ public class SaveDataManagerTests : IDisposable
         Assert.Null(await other.Load<Record>("slot"));
         Assert.Null(other.Deserialize<Record>(text));
     }
+
+    [Fact]
+    public async Task LegacyFile_MovesIntoEmptySaveFolderOnly()
+    {
+        var manager = await Start();
+        manager.Save("SoulData0", new Record { Name = "Alice" });
+        var text = File.ReadAllText(SavedFile());
+        manager.Delete("SoulData0");
+        File.WriteAllText(Path.Combine(_root, "SoulData0"), text);
+
+        manager = await Start();
+        Assert.Equal("Alice", (await manager.Load<Record>("SoulData0")).Name);
+        Assert.False(File.Exists(Path.Combine(_root, "SoulData0")));
+
+        File.WriteAllText(Path.Combine(_root, "SoulData1"), text);
+        await Start();
+        Assert.True(File.Exists(Path.Combine(_root, "SoulData1")));
+    }
 }
