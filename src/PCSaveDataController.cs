@@ -56,7 +56,7 @@ namespace Common.SaveDataManagement
             if (!File.Exists(filePath))
                 return default;
 
-            var saveString = "";
+            string saveString;
             using (var sr = new StreamReader(filePath))
                 saveString = sr.ReadToEnd();
 
@@ -81,8 +81,7 @@ namespace Common.SaveDataManagement
         /// </summary>
         private string GetFileFullPath(string fileName)
         {
-            var fileNameEncrypted = "";
-            fileNameEncrypted = AESCryption.Encrypt(fileName, setting.AESiv, setting.AESkey);
+            var fileNameEncrypted = AESCryption.Encrypt(fileName, setting.AESiv, setting.AESkey);
             return Path.Combine(DirectoryPath, fileNameEncrypted);
         }
 

@@ -33,21 +33,18 @@ namespace Common.SaveDataManagement
             if (string.IsNullOrEmpty(str))
                 return default;
 
-            var saveData = default(T);
-
             // Any decryption or JSON failure is logged and swallowed, returning default(T) just
             // like a missing file.
             try
             {
                 string json = AESCryption.Decrypt(str, setting.AESiv, setting.AESkey);
-                saveData = JsonUtility.FromJson<T>(json);
+                return JsonUtility.FromJson<T>(json);
             }
             catch (System.Exception e)
             {
                 DebugLog.LogError(e);
                 return default;
             }
-            return saveData;
         }
 
         /// <summary>
